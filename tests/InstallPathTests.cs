@@ -5,7 +5,7 @@ using Xunit;
 namespace Pelvevel.Messaging.RecallService.Tests
 {
     /// <summary>
-    /// Runs on the registry stand-in: REGISTRY_ROOT points at a temporary folder of keys.
+    /// Runs on the stand-ins: REGISTRY_ROOT points at a temporary folder of keys, JAVA_HOME at stubs/jdk.
     /// </summary>
     public class InstallPathTests : IDisposable
     {
@@ -20,6 +20,7 @@ namespace Pelvevel.Messaging.RecallService.Tests
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("REGISTRY_ROOT", null);
+            Environment.SetEnvironmentVariable("JAVA_HOME", null);
             Directory.Delete(_root, true);
         }
 
@@ -39,6 +40,30 @@ namespace Pelvevel.Messaging.RecallService.Tests
             string baseHome = SetBaseHome();
             Assert.Equal(baseHome, Utils.GetBaseHome());
             Assert.Equal(Path.Combine(baseHome, "DMRExRestore.exe"), Utils.GetDMRExRestorePath());
+        }
+
+        [Fact]
+        public void GeneratePreviewFile_HasTheParserWriteAnHtmlPreviewBesideTheFile()
+        {
+            string folder = SetBaseHome();
+            Environment.SetEnvironmentVariable("JAVA_HOME", Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/jdk")));
+            string text = Path.Combine(folder, "note.txt");
+            File.WriteAllText(text, "a < b & c > d");
+            bool newCreated = false;
+
+            Assert.Equal(Path.Combine(folder, "note.html"), Utils.GeneratePreviewFile(text, ref newCreated));
+            Assert.True(newCreated);
+            Assert.Contains("a &lt; b &amp; c &gt; d", File.ReadAllText(Path.Combine(folder, "note.html")));
+
+            Assert.Equal(Path.Combine(folder, "note.html"), Utils.GeneratePreviewFile(text, ref newCreated));
+            Assert.False(newCreated);
+
+            string page = Path.Combine(folder, "page.html");
+            File.WriteAllText(page, "<p>x</p>");
+            Assert.Equal(page + ".html", Utils.GeneratePreviewFile(page, ref newCreated));
+            Assert.True(File.Exists(page + ".html"));
+
+            Assert.Equal("", Utils.GeneratePreviewFile(Path.Combine(folder, "missing.txt"), ref newCreated));
         }
     }
 }
