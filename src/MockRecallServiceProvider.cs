@@ -34,15 +34,13 @@ namespace Pelvevel.Messaging.RecallService
                 throw new ArgumentException("The parameter can't be empty or null", retrieveParameters);
             }
 
-            // The check runs on retrieveLocation, though the message names retrieveParameters.
-            if (retrieveLocation.ToUpper().StartsWith("HTTP"))
+            if (retrieveParameters.ToUpper().StartsWith("HTTP"))
             {
                 throw new ArgumentException("retrieveParameters should not include base url, only url parameter needed", retrieveParameters);
             }
 
-            // Adds a backslash separator only when one is missing, e.g. "C:\tmp" gives
-            // "C:\tmp\mockattachment.html".
-            string destinationPath = (retrieveLocation.EndsWith("\\")) ? retrieveLocation + "mockattachment.html" : retrieveLocation + "\\mockattachment.html";
+            // The file goes into retrieveLocation, e.g. "C:\tmp" gives "C:\tmp\mockattachment.html".
+            string destinationPath = Path.Combine(retrieveLocation, "mockattachment.html");
 
             // An existing file of that name is overwritten on every call.
             StreamWriter stream = new StreamWriter(destinationPath);

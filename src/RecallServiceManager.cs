@@ -80,9 +80,7 @@ namespace Pelvevel.Messaging.RecallService
             DirectoryInfo gmfhome = new DirectoryInfo(Utils.GetProviderHome());
             foreach (FileInfo file in gmfhome.GetFiles("*.dll"))
             {
-                // FullName is an absolute path, so this match against a bare file name is exact
-                // and case-sensitive.
-                if (file.FullName.CompareTo("Pelvevel.Messaging.NotesRecallServiceProvider.dll") == 0)
+                if (file.Name.CompareTo("Pelvevel.Messaging.NotesRecallServiceProvider.dll") == 0)
                 {
                     continue;
                 }

@@ -64,9 +64,12 @@ namespace Pelvevel.Messaging.RecallService.Tests
         }
 
         [Fact]
-        public void GetService_ReturnsThePluginForEachOfItsTypes()
+        public void GetService_ReturnsThePluginForEachOfItsTypes_AndSkipsTheNotesDll()
         {
             string plugin = typeof(TestRecallServiceProvider).Assembly.Location;
+            File.Copy(plugin, Path.Combine(Utils.GetProviderHome(), "Pelvevel.Messaging.NotesRecallServiceProvider.dll"));
+            Assert.Equal("MockRecallServiceProvider", RecallServiceManager.GetService("http://localhost/recall?at=901").GetType().Name);
+
             File.Copy(plugin, Path.Combine(Utils.GetProviderHome(), "TestProviders.dll"));
             IRecallService service = RecallServiceManager.GetService("http://localhost/recall?at=901&id=7");
             Assert.Equal("TestRecallServiceProvider", service.GetType().Name);
@@ -90,6 +93,7 @@ namespace Pelvevel.Messaging.RecallService.Tests
             IRetrieveResult result = Mock().Retrieve("id=42", _folder);
 
             Assert.Equal("text/html", result.ContentType);
+            Assert.Equal(Path.Combine(_folder, "mockattachment.html"), result.CacheItemPath);
             Assert.Contains("<h2>A test for html attachment</h2>", File.ReadAllText(result.CacheItemPath));
         }
 
@@ -100,6 +104,7 @@ namespace Pelvevel.Messaging.RecallService.Tests
             Assert.Throws<ArgumentException>(() => service.Retrieve("id=42", ""));
             Assert.Throws<ArgumentException>(() => service.Retrieve("id=42", Path.Combine(_folder, "missing")));
             Assert.Throws<ArgumentException>(() => service.Retrieve("", _folder));
+            Assert.Throws<ArgumentException>(() => service.Retrieve("http://server/recall?id=42", _folder));
         }
 
         [Fact]
