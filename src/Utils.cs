@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Diagnostics;
 using System.Text;
 using System.IO;
@@ -193,8 +194,7 @@ namespace Pelvevel.Messaging.RecallService
         /// <returns>Evmgr port number</returns>
         public static int GetEvmgrCPortNumber()
         {
-            // 0 means not configured and falls back to 8402; the config reader shown here always
-            // returns 0.
+            // 0 means not configured and falls back to 8402.
             int evmgrCPort = GetEvmgrCProtNumberFromWebConfig();
             if(evmgrCPort != 0)
             {
@@ -214,12 +214,12 @@ namespace Pelvevel.Messaging.RecallService
         }
 
         /// <summary>
-        /// Get Evmgr client name, which is the machine name.
+        /// Get Evmgr client name from the settings, else the machine name.
         /// </summary>
         /// <returns>Client name</returns>
         public static string GetEvmgrCClientName()
         {
-            string clientName = "";
+            string clientName = ConfigurationManager.AppSettings[EVMGRC_CLIENT_SETTING];
             if (clientName == null || clientName == "")
             {
                 clientName = Environment.MachineName;
@@ -272,7 +272,8 @@ namespace Pelvevel.Messaging.RecallService
 
         private static int GetEvmgrCProtNumberFromWebConfig()
         {
-            return 0;
+            int port;
+            return int.TryParse(ConfigurationManager.AppSettings[EVMGRC_PORT_SETTING], out port) ? port : 0;
         }
 
         /// <summary>
