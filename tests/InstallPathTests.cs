@@ -49,13 +49,14 @@ namespace Pelvevel.Messaging.RecallService.Tests
             Environment.SetEnvironmentVariable("JAVA_HOME", Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/jdk")));
             string text = Path.Combine(folder, "note.txt");
             File.WriteAllText(text, "a < b & c > d");
+            string preview = Path.Combine(folder, "note.html");
             bool newCreated = false;
 
-            Assert.Equal(Path.Combine(folder, "note.html"), Utils.GeneratePreviewFile(text, ref newCreated));
+            Assert.Equal(preview, Utils.GeneratePreviewFile(text, ref newCreated));
             Assert.True(newCreated);
-            Assert.Contains("a &lt; b &amp; c &gt; d", File.ReadAllText(Path.Combine(folder, "note.html")));
+            Assert.Contains("a &lt; b &amp; c &gt; d", File.ReadAllText(preview));
 
-            Assert.Equal(Path.Combine(folder, "note.html"), Utils.GeneratePreviewFile(text, ref newCreated));
+            Assert.Equal(preview, Utils.GeneratePreviewFile(text, ref newCreated));
             Assert.False(newCreated);
 
             string page = Path.Combine(folder, "page.html");

@@ -56,9 +56,9 @@ namespace Pelvevel.Messaging.RecallService.Tests
             Directory.Delete(_folder, true);
         }
 
-        private static IRecallService Mock()
+        private static IRecallService Mock(string serviceParameters = "http://localhost/recall?id=42")
         {
-            IRecallService service = RecallServiceManager.GetService("http://localhost/recall?id=42");
+            IRecallService service = RecallServiceManager.GetService(serviceParameters);
             Assert.Equal("MockRecallServiceProvider", service.GetType().Name);
             return service;
         }
@@ -68,7 +68,7 @@ namespace Pelvevel.Messaging.RecallService.Tests
         {
             string plugin = typeof(TestRecallServiceProvider).Assembly.Location;
             File.Copy(plugin, Path.Combine(Utils.GetProviderHome(), "Pelvevel.Messaging.NotesRecallServiceProvider.dll"));
-            Assert.Equal("MockRecallServiceProvider", RecallServiceManager.GetService("http://localhost/recall?at=901").GetType().Name);
+            Mock("http://localhost/recall?at=901");
 
             File.Copy(plugin, Path.Combine(Utils.GetProviderHome(), "TestProviders.dll"));
             IRecallService service = RecallServiceManager.GetService("http://localhost/recall?at=901&id=7");
