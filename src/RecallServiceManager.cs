@@ -16,8 +16,7 @@ namespace Pelvevel.Messaging.RecallService
         private const int GENERIC_FILE_APP_TYPE = 56;
 
         /// <summary>
-        /// Static and unsynchronised, so concurrent first calls can run LoadProviders at the same
-        /// time.
+        /// Static and shared by all callers, so GetService reads and fills it only under its lock.
         /// </summary>
         private static Dictionary<int, IRecallService> _recallServiceDictionary = new Dictionary<int, IRecallService>();
 
@@ -36,21 +35,24 @@ namespace Pelvevel.Messaging.RecallService
             int appType = GetAppTypeFromServiceParameters(serviceParameters);
 
             IRecallService target;
-            // A miss rescans every provider DLL, so each request for an unknown type pays that
-            // cost again.
-            if (!_recallServiceDictionary.TryGetValue(appType, out target))
+            lock (_recallServiceDictionary)
             {
-                LoadProviders();
-            }
+                // A miss rescans every provider DLL, so each request for an unknown type pays that
+                // cost again.
+                if (!_recallServiceDictionary.TryGetValue(appType, out target))
+                {
+                    LoadProviders();
+                }
 
-            if (_recallServiceDictionary.TryGetValue(appType, out target))
-            {
-                return target;
-            }
-            else // return a mock provider for generic file system 
-            {
-                // A new mock is created on each call and is never cached.
-                return new MockRecallServiceProvider();
+                if (_recallServiceDictionary.TryGetValue(appType, out target))
+                {
+                    return target;
+                }
+                else // return a mock provider for generic file system 
+                {
+                    // A new mock is created on each call and is never cached.
+                    return new MockRecallServiceProvider();
+                }
             }
         }
 

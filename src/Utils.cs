@@ -253,8 +253,9 @@ namespace Pelvevel.Messaging.RecallService
             string sInstanceName = GetInstanceName();
             // Throws NullReferenceException when the registry key is missing, and the cast fails
             // if the value is not a string.
-            return (string)Microsoft.Win32.Registry.LocalMachine.OpenSubKey(
-                    @"SOFTWARE\PelveVel Systems\Galaxy\" + sInstanceName + @"\Base").GetValue("dBASEHOME");
+            using Microsoft.Win32.RegistryKey baseKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(
+                    @"SOFTWARE\PelveVel Systems\Galaxy\" + sInstanceName + @"\Base");
+            return (string)baseKey.GetValue("dBASEHOME");
         }
 
         public static string GetProviderHome()
@@ -344,7 +345,7 @@ namespace Pelvevel.Messaging.RecallService
             psinfo.ArgumentList.Add("com.pelvevel.solr.CVParserCLI");
             psinfo.ArgumentList.Add(filePath);
             psinfo.ArgumentList.Add(previewFilePath);
-            Process previewProcess = Process.Start(psinfo);
+            using Process previewProcess = Process.Start(psinfo);
             // Blocks with no timeout until the parser process exits.
             previewProcess.WaitForExit();
             // The exit code and the output file are both required; either failing gives "" instead

@@ -18,7 +18,7 @@ namespace Microsoft.Win32
         }
     }
 
-    internal class RegistryKey
+    internal class RegistryKey : IDisposable
     {
         private readonly string _folder;
 
@@ -36,6 +36,11 @@ namespace Microsoft.Win32
             }
             string folder = Path.Combine(_folder, Path.Combine(name.Split('\\')));
             return Directory.Exists(folder) ? new RegistryKey(folder) : null;
+        }
+
+        // A folder holds no handle, so there is nothing to release.
+        public void Dispose()
+        {
         }
 
         public object GetValue(string name)
