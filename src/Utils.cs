@@ -195,7 +195,7 @@ namespace Pelvevel.Messaging.RecallService
         public static int GetEvmgrCPortNumber()
         {
             // 0 means not configured and falls back to 8402.
-            int evmgrCPort = GetEvmgrCProtNumberFromWebConfig();
+            int evmgrCPort = GetEvmgrCPortNumberFromWebConfig();
             if(evmgrCPort != 0)
             {
                 return evmgrCPort;
@@ -271,7 +271,7 @@ namespace Pelvevel.Messaging.RecallService
             return Path.Combine(GetBaseHome(), DMREXRESTORE_EXE);
         }
 
-        private static int GetEvmgrCProtNumberFromWebConfig()
+        private static int GetEvmgrCPortNumberFromWebConfig()
         {
             int port;
             return int.TryParse(ConfigurationManager.AppSettings[EVMGRC_PORT_SETTING], out port) ? port : 0;
