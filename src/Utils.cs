@@ -95,9 +95,8 @@ namespace Pelvevel.Messaging.RecallService
                 }
                 else if (encodedUrlReadyForConversion.EndsWith("="))
                 {
-                     // Despite the name, this is the last data character before the single '='.
-                     char fourthLastChar = sbEncodedUrl[encodedUrlReadyForConversion.Length - 2];
-                    switch (fourthLastChar)
+                     char lastDataChar = sbEncodedUrl[encodedUrlReadyForConversion.Length - 2];
+                    switch (lastDataChar)
                     {
                     case 'E':
                     case 'I':
@@ -115,7 +114,7 @@ namespace Pelvevel.Messaging.RecallService
                     default:
                         // 0, 4 and 8 are also kept, so 14 characters in all leave the padding
                         // untouched.
-                        switch (fourthLastChar)
+                        switch (lastDataChar)
                         {
                             case '0':
                             case '4':
