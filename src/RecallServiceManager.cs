@@ -79,8 +79,8 @@ namespace Pelvevel.Messaging.RecallService
         private static void LoadProviders()
         {
             //load provider from dll
-            DirectoryInfo gmfhome = new DirectoryInfo(Utils.GetProviderHome());
-            foreach (FileInfo file in gmfhome.GetFiles("*.dll"))
+            DirectoryInfo providerHome = new DirectoryInfo(Utils.GetProviderHome());
+            foreach (FileInfo file in providerHome.GetFiles("*.dll"))
             {
                 if (file.Name.CompareTo("Pelvevel.Messaging.NotesRecallServiceProvider.dll") == 0)
                 {
@@ -91,13 +91,13 @@ namespace Pelvevel.Messaging.RecallService
                 Assembly assembly = Assembly.LoadFile(file.FullName);
                 foreach (Type type in assembly.GetTypes())
                 {
-                    object[] retrieveServiceProviderAttrs = type.GetCustomAttributes(typeof(RecallServiceProviderAttribute), true);
-                    if (retrieveServiceProviderAttrs != null && retrieveServiceProviderAttrs.Length > 0)
+                    object[] recallServiceProviderAttrs = type.GetCustomAttributes(typeof(RecallServiceProviderAttribute), true);
+                    if (recallServiceProviderAttrs != null && recallServiceProviderAttrs.Length > 0)
                     {
                         // The type needs a public parameterless constructor; types that do not
                         // implement IRecallService give null and are skipped.
                         IRecallService service = Activator.CreateInstance(type) as IRecallService;
-                        foreach (Attribute attr in retrieveServiceProviderAttrs)
+                        foreach (Attribute attr in recallServiceProviderAttrs)
                         {
                             if (service != null)
                             {
