@@ -330,7 +330,7 @@ namespace Pelvevel.Messaging.RecallService
                 newCreated = false;
                 return previewFilePath;
             }
-            string cvci_engine_home_dir = System.IO.Path.Combine(GetBaseHome(), "..\\CVCIEngine\\parserapp\\pelvevel-parser-app-0.1.jar");
+            string parserAppJarPath = System.IO.Path.Combine(GetBaseHome(), "..\\CVCIEngine\\parserapp\\pelvevel-parser-app-0.1.jar");
 
             //perform conversion
             ProcessStartInfo psinfo = new ProcessStartInfo();
@@ -340,7 +340,7 @@ namespace Pelvevel.Messaging.RecallService
             psinfo.WorkingDirectory = GetBaseHome();
             psinfo.CreateNoWindow = true;
             psinfo.ArgumentList.Add("-cp");
-            psinfo.ArgumentList.Add(cvci_engine_home_dir);
+            psinfo.ArgumentList.Add(parserAppJarPath);
             psinfo.ArgumentList.Add("com.pelvevel.solr.CVParserCLI");
             psinfo.ArgumentList.Add(filePath);
             psinfo.ArgumentList.Add(previewFilePath);
