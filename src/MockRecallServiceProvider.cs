@@ -9,7 +9,7 @@ namespace Pelvevel.Messaging.RecallService
     /// </summary>
     class MockRecallServiceProvider : IRecallService
     {
-        #region implimentation of IRecallService
+        #region implementation of IRecallService
 
         /// <summary>
         /// Writes a fixed HTML file into retrieveLocation; the parameter text is checked but not
